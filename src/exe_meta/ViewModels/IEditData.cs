@@ -1,0 +1,6 @@
+namespace exe_meta.ViewModels
+{
+    public interface IEditData
+    {
+    }
+} // namespace exe_meta.ViewModels
