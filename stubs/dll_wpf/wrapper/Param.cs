@@ -181,10 +181,9 @@ namespace dll_wpf
                     return ERROR;
                 }
                 int num_params = 0;
-                int num_warnings = msgs.Count;
+                int first_msg_no = msgs.Count;
                 Verify(doc.Root, String.Empty, msgs, ref num_params);
-                num_warnings = msgs.Count - num_warnings;
-                msgs.Add((LOG_LEVEL_INFO, String.Format("{0} parameters checked, {1} warnings.", num_params, num_warnings)));
+                msgs.Add((LOG_LEVEL_INFO, String.Format("{0} parameters checked, {1} warnings.", num_params, msgs.Count - first_msg_no)));
                 return SUCCESS;
             }
 
