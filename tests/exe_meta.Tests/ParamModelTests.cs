@@ -171,6 +171,7 @@ namespace exe_meta.Tests
             Assert.IsType<ValueObject>(Model.GetValue(array_id, 0));
             Assert.IsType<ValueArray>(Model.GetValue(array_id, 1));
             Assert.IsType<ValueObject>(Model.GetValue(array_id, 2));
+            Assert.Null(Model.GetNodeName(array_id, 2));
             Assert.Equal(1u, ((ValueUi32)Model.GetValue(array_id, 3)).Value);
             Assert.Equal("x", ((ValueStr)Model.GetValue(Model.GetNodeId("/a/[0]"), 0)).Value);
         }
