@@ -215,8 +215,8 @@ namespace dll_wpf
             //
             public static int scePubToolsParamGetNumNodes(IntPtr param, int parent_node_id, ref int num_nodes)
             {
-                Node parent = null;
-                if (Get<Doc>(param)?.Ids.TryGetValue(parent_node_id, out parent) != true)
+                var parent = Get<Doc>(param)?.Container(parent_node_id);
+                if (parent == null)
                 {
                     return ERROR;
                 }
@@ -226,8 +226,8 @@ namespace dll_wpf
 
             public static int scePubToolsParamGetNodeNo(IntPtr param, int parent_node_id, String node_name, ref int node_no)
             {
-                Node parent = null;
-                if (Get<Doc>(param)?.Ids.TryGetValue(parent_node_id, out parent) != true)
+                var parent = Get<Doc>(param)?.Container(parent_node_id);
+                if (parent == null)
                 {
                     return ERROR;
                 }
@@ -405,14 +405,12 @@ namespace dll_wpf
 
             public static int scePubToolsParamAddArray(IntPtr param, int parent_node_id, String node_name, ref int node_id)
             {
-                var doc = Get<Doc>(param);
-                return (doc == null) ? ERROR : doc.Add(parent_node_id, node_name, PARAM_TYPE.ARRAY, null, ref node_id);
+                return Add(param, parent_node_id, node_name, PARAM_TYPE.ARRAY, null, ref node_id);
             }
 
             public static int scePubToolsParamAddObject(IntPtr param, int parent_node_id, String node_name, ref int node_id)
             {
-                var doc = Get<Doc>(param);
-                return (doc == null) ? ERROR : doc.Add(parent_node_id, node_name, PARAM_TYPE.OBJECT, null, ref node_id);
+                return Add(param, parent_node_id, node_name, PARAM_TYPE.OBJECT, null, ref node_id);
             }
 
             static int GetValue<T>(IntPtr param, int parent_node_id, int node_no, PARAM_TYPE type, ref T value)
@@ -444,6 +442,11 @@ namespace dll_wpf
             static int Add(IntPtr param, int parent_node_id, String node_name, PARAM_TYPE type, object value)
             {
                 int node_id = -1;
+                return Add(param, parent_node_id, node_name, type, value, ref node_id);
+            }
+
+            static int Add(IntPtr param, int parent_node_id, String node_name, PARAM_TYPE type, object value, ref int node_id)
+            {
                 var doc = Get<Doc>(param);
                 return (doc == null) ? ERROR : doc.Add(parent_node_id, node_name, type, value, ref node_id);
             }

@@ -84,9 +84,16 @@ namespace dll_wpf
                 node.Childs.ForEach(Forget);
             }
 
+            // The object or array with the node id, or null
+            public Node Container(int node_id)
+            {
+                return Ids.TryGetValue(node_id, out var node) ? node : null;
+            }
+
             public Node Child(int parent_node_id, int node_no)
             {
-                if (!Ids.TryGetValue(parent_node_id, out var parent) || (node_no < 0) || (node_no >= parent.Childs.Count))
+                var parent = Container(parent_node_id);
+                if ((parent == null) || (node_no < 0) || (node_no >= parent.Childs.Count))
                 {
                     return null;
                 }
@@ -95,7 +102,8 @@ namespace dll_wpf
 
             public int Add(int parent_node_id, String node_name, PARAM_TYPE type, object value, ref int node_id)
             {
-                if (!Ids.TryGetValue(parent_node_id, out var parent))
+                var parent = Container(parent_node_id);
+                if (parent == null)
                 {
                     return ERROR;
                 }
