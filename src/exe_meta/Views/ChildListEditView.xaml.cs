@@ -43,5 +43,21 @@ namespace exe_meta.Views
                 obj.KeyDownCommand.Execute(e);
             }
         }
+
+        void List_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton != MouseButton.Left)
+            {
+                return;
+            }
+            if (DataContext is ArrayEditViewModel array)
+            {
+                array.DoubleClickCommand.Execute();
+            }
+            else if (DataContext is ObjectEditViewModel obj)
+            {
+                obj.DoubleClickCommand.Execute();
+            }
+        }
     }
 }

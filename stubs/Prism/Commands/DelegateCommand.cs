@@ -39,5 +39,10 @@ namespace Prism.Commands
             : base(parameter => execute(), (canExecute == null) ? null : parameter => canExecute())
         {
         }
+
+        public void Execute()
+        {
+            Execute(null);
+        }
     }
 }
