@@ -472,15 +472,17 @@ namespace exe_meta.ViewModels
                 //ノードの追加
                 if (Param.AddNode(type_id, (isarray ? null : chknewname), newvalue))
                 {
-                  if (i != int.MaxValue)
-                  {
-                    break;
-                  }
-                  else
-                  {
-                    throw new InvalidOperationException();
-                  }
+                  break;
                 }
+                //配列の場合は子ノード名が変わらないため再試行しない
+                if (isarray)
+                {
+                  throw new InvalidOperationException();
+                }
+              }
+              if (i == int.MaxValue)
+              {
+                throw new InvalidOperationException();
               }
 
               //追加できた場合は親ノードを更新する。
