@@ -137,7 +137,7 @@ namespace exe_meta.ViewModels
 
                   var node_value = Param.GetValue(edit_data.ParentNodeId, edit_data.NodeNo);
                   if ((node_value == null)
-                  || (node_value.ValueType != 243)) {
+                  || (node_value.ValueType != EditValueTypes.aArray)) {
                         return false;
                   }
                   EditData = edit_data;

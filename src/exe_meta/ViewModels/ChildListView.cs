@@ -70,28 +70,28 @@ namespace exe_meta.ViewModels
 
             var value = Param.GetValue(NodeId, index);
             if (value != null) {
-                if (value.ValueType == 516) {
+                if (value.ValueType == EditValueTypes.aString) {
                     type = ChildListView.FormatType.@string;
                     if (0 < content.Length) {
                         content += ", ";
                     }
                     content += string.Format("Parameter Value: {0}", ((ValueStr)value).Value);
                 }
-                else if (value.ValueType == 1028) {
+                else if (value.ValueType == EditValueTypes.aUint32) {
                     type = ChildListView.FormatType.uint32;
                     if (0 < content.Length) {
                         content += ", ";
                     }
                     content += string.Format("Parameter Value: {0}", ((ValueUi32)value).Value);
                 }
-                else if (value.ValueType == 240) {
+                else if (value.ValueType == EditValueTypes.aInteger) {
                     type = ChildListView.FormatType.integer;
                     if (0 < content.Length) {
                         content += ", ";
                     }
                     content += string.Format("Parameter Value: {0}", ((ValueSi64)value).Value);
                 }
-                else if (value.ValueType == 241) {
+                else if (value.ValueType == EditValueTypes.aBoolean) {
                     if (((ValueBool)value).Value) {
                         type = ChildListView.FormatType.@true;
                     }
@@ -99,13 +99,13 @@ namespace exe_meta.ViewModels
                         type = ChildListView.FormatType.@false;
                     }
                 }
-                else if (value.ValueType == 242) {
+                else if (value.ValueType == EditValueTypes.aNull) {
                     type = ChildListView.FormatType.@null;
                 }
-                else if (value.ValueType == 243) {
+                else if (value.ValueType == EditValueTypes.aArray) {
                     type = ChildListView.FormatType.array;
                 }
-                else if (value.ValueType == 244) {
+                else if (value.ValueType == EditValueTypes.aObject) {
                     type = ChildListView.FormatType.@object;
                 }
             }
