@@ -436,11 +436,11 @@ namespace exe_meta.ViewModels
             if (type_id >= 0)
             {
               var num = Param.GetNumNodes(type_id);
-              var value_id = 0;
+              var parent_id = 0;
               //親ノードの親ノードの取得
-              var object_no = Param.GetNodeNo(SelectedNodePath, ref value_id);
+              var object_no = Param.GetNodeNo(SelectedNodePath, ref parent_id);
               //親ノードの取得
-              var val = Param.GetValue(value_id, object_no);
+              var val = Param.GetValue(parent_id, object_no);
               //親がarrayなら子ノード名は0から
               var isarray = (val != null && val.ValueType == EditValueTypes.aArray);
 
