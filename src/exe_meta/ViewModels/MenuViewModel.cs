@@ -238,7 +238,7 @@ namespace exe_meta.ViewModels
                         (String.Format("Verify result - {0}", ShellStatus.FileName)) :
                         ("Verify result")),
                     Logs = Logs,
-                    MinMsgLevel = (UInt32)0
+                    MinMsgLevel = 0
                 });
                 Param.DeleteLogs(Logs);
             }

@@ -349,12 +349,12 @@ namespace exe_meta.ViewModels
           if (ShellStatus.IsDispStartPage)
           {
             //スタートページに遷移
-            Event.GetEvent<InitWorkSpaceViewEvent>().Publish(new StartPageData() as IEditData);
+            Event.GetEvent<InitWorkSpaceViewEvent>().Publish(new StartPageData());
           }
           else
           {
             //ルートmetaに遷移
-            Event.GetEvent<InitWorkSpaceViewEvent>().Publish(new ObjectEditData() { IsRoot = true } as IEditData);
+            Event.GetEvent<InitWorkSpaceViewEvent>().Publish(new ObjectEditData() { IsRoot = true });
           }
         }
         //現在の選択パスの保持
